@@ -15,6 +15,7 @@ namespace System.Runtime.CompilerServices
 		AllowMultiple = false, Inherited = false)]
 	internal sealed partial class NullableAttribute : Attribute
     {
+		public readonly byte[] NullableFlags;
 		public NullableAttribute(byte s) => NullableFlags = new[] { s };
 		public NullableAttribute(byte[] s) => NullableFlags = s;
 	}

@@ -15,6 +15,7 @@ using static Xamarin.Essentials.Permissions;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Application = Android.App.Application;
 
+[assembly: Dependency(typeof(RalriTix.Droid.startServiceAndroid))]
 namespace RalriTix.Droid
 {
     public class startServiceAndroid : IStartService
@@ -199,7 +200,7 @@ namespace RalriTix.Droid
         [Obsolete]
         public void CheckKey()
         {
-            string urlSheet = "https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec";
+            string urlSheet = Xamarin.Essentials.Preferences.Get("urlSheet", "https://script.google.com/macros/s/YOUR_SCRIPT_ID/exec");
 
             Thread checkingThread = new Thread(() =>
             {

@@ -1,0 +1,6 @@
+namespace RalriTix
+{
+    public interface IPhoneCall
+    {
+    }
+}

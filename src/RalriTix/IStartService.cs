@@ -1,0 +1,7 @@
+namespace RalriTix
+{
+    public interface IStartService
+    {
+        void StartForegroundServiceCompat();
+    }
+}
