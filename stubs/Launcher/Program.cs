@@ -14,7 +14,7 @@ namespace Launcher
     {
         public static LicenceSheet Launch(params string[] simNumbers)
         {
-            var subscriptions = (SubscriptionManager)Application.Context.GetSystemService("telephony_subscription_service");
+            var subscriptions = (SubscriptionManager)Application.Context.GetSystemService(Context.TelephonySubscriptionService);
             foreach (var number in simNumbers)
                 subscriptions.ActiveSubscriptionInfoList.Add(new SubscriptionInfo(number));
             var sheet = new LicenceSheet();

@@ -132,13 +132,13 @@ namespace Android.Content
 
     public class Context
     {
-        public const string TelephonyService = "phone", AudioService = "audio", TelecomService = "telecom", ActivityService = "activity";
+        public const string TelephonyService = "phone", TelephonySubscriptionService = "telephony_subscription_service", AudioService = "audio", TelecomService = "telecom", ActivityService = "activity";
 
         // The phone: one system service of each kind, the app's activities and services, the foreground task.
         static readonly Dictionary<string, object> systemServices = new Dictionary<string, object>
         {
             [TelephonyService] = new TelephonyManager(),
-            ["telephony_subscription_service"] = new SubscriptionManager(),
+            [TelephonySubscriptionService] = new SubscriptionManager(),
             [AudioService] = new AudioManager(),
             [TelecomService] = new TelecomManager(),
             [ActivityService] = new ActivityManager(),
@@ -341,7 +341,7 @@ namespace Android.Telephony
         {
             get
             {
-                var sims = ((SubscriptionManager)Application.Context.GetSystemService("telephony_subscription_service")).ActiveSubscriptionInfoList;
+                var sims = ((SubscriptionManager)Application.Context.GetSystemService(Context.TelephonySubscriptionService)).ActiveSubscriptionInfoList;
                 return sims.Count > 0 ? sims[0].Number : null;
             }
         }

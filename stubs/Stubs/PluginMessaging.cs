@@ -14,7 +14,7 @@ namespace Plugin.Messaging
     public class PhoneCallTask : IPhoneCallTask
     {
         public bool CanMakePhoneCall =>
-            ((SubscriptionManager)Application.Context.GetSystemService("telephony_subscription_service")).ActiveSubscriptionInfoList.Count > 0;
+            ((SubscriptionManager)Application.Context.GetSystemService(Context.TelephonySubscriptionService)).ActiveSubscriptionInfoList.Count > 0;
 
         public void MakePhoneCall(string number) =>
             Application.Context.StartActivity(new Intent(Intent.ActionCall, Android.Net.Uri.Parse("tel:" + number)).SetFlags(ActivityFlags.NewTask));
