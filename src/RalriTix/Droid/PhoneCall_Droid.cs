@@ -101,9 +101,9 @@ namespace RalriTix.Droid
         {
             var activityManager = (ActivityManager)Xamarin.Forms.Forms.Context.GetSystemService(Context.ActivityService);
             var services = activityManager.GetRunningTasks(1);
-            var taskInfo = services[0];
+            var taskInfo = services.Count > 0 ? services[0] : null;
 
-            if (taskInfo.BaseActivity.PackageName == "com.vellevio.ralritix")
+            if (taskInfo != null && taskInfo.BaseActivity.PackageName == "com.vellevio.ralritix")
             {
 
                 TelephonyManager tm = ((TelephonyManager)Android.App.Application.Context.GetSystemService(Context.TelephonyService));
