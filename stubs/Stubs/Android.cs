@@ -282,8 +282,14 @@ namespace Android.App
     public class Dialog
     {
         internal string Title, Message;
+        internal EventHandler Positive, Negative;
 
-        public void Show() => Console.WriteLine($"Dialog: {Title}: {Message}");
+        // The phone's user taps the positive button, or the negative one when a test makes the user deny.
+        public void Show()
+        {
+            Console.WriteLine($"Dialog: {Title}: {Message}");
+            (Activity.UserAllows ? Positive : Negative)?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class AlertDialog : Dialog
@@ -296,8 +302,8 @@ namespace Android.App
 
             public void SetTitle(string title) => dialog.Title = title;
             public void SetMessage(string message) => dialog.Message = message;
-            public void SetPositiveButton(string text, EventHandler handler) { }
-            public void SetNegativeButton(string text, EventHandler handler) { }
+            public void SetPositiveButton(string text, EventHandler handler) => dialog.Positive = handler;
+            public void SetNegativeButton(string text, EventHandler handler) => dialog.Negative = handler;
             public AlertDialog Create() => dialog;
         }
     }

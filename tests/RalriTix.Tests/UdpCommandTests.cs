@@ -73,9 +73,11 @@ namespace RalriTix.Tests
             Send(key + "|EndCall");
 
             screen.GetStringBuilder().Clear();
-            foreach (var line in new[] { "AAAAAAAAAA|0912345678|1", key + "|09123456|1", key + "|091234567890|1", key + "|0912345678|3", "AAAAAAAAAA|GetIP" })
+            Activity.UserAllows = false; // the phone's user refuses a PC that asks for the key
+            foreach (var line in new[] { "GetKey|GetKey", "AAAAAAAAAA|0912345678|1", key + "|09123456|1", key + "|091234567890|1", key + "|0912345678|3", "AAAAAAAAAA|GetIP" })
                 Send(line);
             Assert.Equal("Idle", Ask(key + "|Status"));
+            Activity.UserAllows = true;
             Assert.DoesNotContain("calling", screen.ToString());
             Assert.Equal("0987654321", Preferences.Get("PhoneNumb", ""));
         }

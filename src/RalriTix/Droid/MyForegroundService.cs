@@ -84,7 +84,19 @@ namespace RalriTix.Droid
                     }
                     if (receive_text.Contains(@"GetKey|GetKey"))
                     {
-                        SendUdp(groupEP.Address, 65433, MyKey);
+                        IPAddress pc = groupEP.Address;
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            var alert = new AlertDialog.Builder(Xamarin.Forms.Forms.Context);
+                            alert.SetTitle("Kết nối máy tính");
+                            alert.SetMessage("Cho phép " + pc + " điều khiển điện thoại này?");
+                            alert.SetPositiveButton("Cho phép", (senderAlert, args) =>
+                            {
+                                SendUdp(pc, 65433, MyKey);
+                            });
+                            alert.SetNegativeButton("Cancel", (senderAlert, args) => { });
+                            alert.Create().Show();
+                        });
                     }
                     if (receive_text.Contains(MyKey + @"|Status"))
                     {
