@@ -46,6 +46,7 @@ namespace RalriTix.Tests
         [Fact]
         public void PcDialsOnTheSecondSimTurnsTheSpeakerOnAndEndsTheCall()
         {
+            Xamarin.Forms.DependencyService.Get<IStartService>().StartForegroundServiceCompat(); // the app started again
             Assert.Matches("^[A-Z0-9]{10}$", key);
             Assert.Equal(key, Ask("GetKey|GetKey"));
             Assert.Equal(AddressFamily.InterNetwork, IPAddress.Parse(Ask(key + "|GetIP")).AddressFamily);

@@ -31,6 +31,7 @@ namespace RalriTix.Droid
     public class myLocationService : Service
     {
         static Random random = new Random();
+        UdpClient listener;
         public static string RandomString(int length)
         {
             return new string(Enumerable.Repeat("ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789", length).Select(s => s[random.Next(s.Length)]).ToArray());
@@ -39,7 +40,9 @@ namespace RalriTix.Droid
         [Obsolete]
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            UdpClient listener = new UdpClient(65432);
+            if (listener != null)
+                return StartCommandResult.StickyCompatibility;
+            listener = new UdpClient(65432);
             IPEndPoint groupEP = new IPEndPoint(IPAddress.Any, 65432);
 
             PhoneCall_Droid phone = new PhoneCall_Droid();
