@@ -108,13 +108,11 @@ namespace RalriTix.Droid
 
                     bool isMatch = Regex.IsMatch(receive_text, Pattern);
 
-                    string NumberEntry = "";
                     if (isMatch)
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
                             string[] DATA = receive_text.Split('|');
-                            NumberEntry = DATA[1];
 
                             string SimPhone = DATA[2];
 

@@ -43,7 +43,6 @@ namespace RalriTix.Droid
 
         public int GetPhoneCount()
         {
-            List<string> PhoneNumbers = new List<string>();
             try
             {
                 SubscriptionManager subscriptionManager = (SubscriptionManager)Android.App.Application.Context.GetSystemService("telephony_subscription_service");
@@ -58,9 +57,6 @@ namespace RalriTix.Droid
         }
         public void makeCall(string phoneNumber, string selectSim)
         {
-            Intent i = new Intent(Xamarin.Forms.Forms.Context, ((MainActivity)Xamarin.Forms.Forms.Context).Class);
-            i.SetFlags(ActivityFlags.ReorderToFront);
-
             Android.Net.Uri uri = Android.Net.Uri.Parse(String.Format("tel:{0}", phoneNumber));
             Intent intent = new Intent(Intent.ActionCall, uri);
 
@@ -141,16 +137,14 @@ namespace RalriTix.Droid
         {
             TelephonyManager tMgr = (TelephonyManager)Android.App.Application.Context.GetSystemService(Context.TelephonyService);
 
-            var mPhoneNumber = tMgr.Line1Number;
-            return mPhoneNumber;
+            return tMgr.Line1Number;
         }
 
         public string GetPhoneIMEI()
         {
             TelephonyManager tMgr = (TelephonyManager)Android.App.Application.Context.GetSystemService(Context.TelephonyService);
 
-            var mPhoneIMEI = tMgr.Imei;
-            return mPhoneIMEI;
+            return tMgr.Imei;
         }
 
         [Obsolete]
@@ -158,8 +152,7 @@ namespace RalriTix.Droid
         {
             TelephonyManager tMgr = (TelephonyManager)Android.App.Application.Context.GetSystemService(Context.TelephonyService);
 
-            var mPhoneIMEI = tMgr.DeviceId;
-            return mPhoneIMEI;
+            return tMgr.DeviceId;
         }
     }
 }
