@@ -21,9 +21,9 @@ namespace RalriTix.Droid
     [Activity(Label = "TAT Telesale", Icon = "@mipmap/icon", Theme = "@style/MainTheme", MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation | ConfigChanges.UiMode | ConfigChanges.ScreenLayout | ConfigChanges.SmallestScreenSize)]
     public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
-        const int RequestLocationId = 0;
+        const int RequestPermissionsId = 0;
         [Obsolete]
-        readonly string[] PermissionsGroupLocation =
+        readonly string[] SpecialPermissions =
                     {
 
                         "android.permission.ACCESS_NETWORK_STATE",
@@ -81,7 +81,7 @@ namespace RalriTix.Droid
                 alert.SetMessage("Ứng dụng cần có quyền đặc biệt để tiếp tục");
                 alert.SetPositiveButton("Yêu cầu quyền", (senderAlert, args) =>
                 {
-                    RequestPermissions(PermissionsGroupLocation, RequestLocationId);
+                    RequestPermissions(SpecialPermissions, RequestPermissionsId);
                 });
 
                 alert.SetNegativeButton("Cancel", (senderAlert, args) =>
@@ -94,7 +94,7 @@ namespace RalriTix.Droid
                 return;
             }
 
-            RequestPermissions(PermissionsGroupLocation, RequestLocationId);
+            RequestPermissions(SpecialPermissions, RequestPermissionsId);
 
         }
 
@@ -102,7 +102,7 @@ namespace RalriTix.Droid
         {
             switch (requestCode)
             {
-                case RequestLocationId:
+                case RequestPermissionsId:
                     {
                         if (grantResults != null && grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted)
                         {

@@ -64,7 +64,7 @@ namespace RalriTix.Droid
 
             var myIP = GetLocalIPAddress();
 
-            Thread listentingThread = new Thread(() =>
+            Thread listeningThread = new Thread(() =>
             {
                 while (true)
                 {
@@ -129,7 +129,7 @@ namespace RalriTix.Droid
                 }
             });
 
-            listentingThread.Start();
+            listeningThread.Start();
             CheckKey();
             return StartCommandResult.StickyCompatibility;
         }

@@ -96,8 +96,8 @@ namespace RalriTix.Droid
         public string CanMakePhoneCall()
         {
             var activityManager = (ActivityManager)Xamarin.Forms.Forms.Context.GetSystemService(Context.ActivityService);
-            var services = activityManager.GetRunningTasks(1);
-            var taskInfo = services.Count > 0 ? services[0] : null;
+            var tasks = activityManager.GetRunningTasks(1);
+            var taskInfo = tasks.Count > 0 ? tasks[0] : null;
 
             if (taskInfo != null && taskInfo.BaseActivity.PackageName == "com.vellevio.ralritix")
             {
