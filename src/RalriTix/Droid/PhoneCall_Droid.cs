@@ -22,7 +22,7 @@ namespace RalriTix.Droid
             List<string> PhoneNumbers = new List<string>();
             try
             {
-                SubscriptionManager subscriptionManager = (SubscriptionManager)Android.App.Application.Context.GetSystemService("telephony_subscription_service");
+                SubscriptionManager subscriptionManager = (SubscriptionManager)Android.App.Application.Context.GetSystemService(Context.TelephonySubscriptionService);
                 IList<SubscriptionInfo> subscriptionInfoList = subscriptionManager.ActiveSubscriptionInfoList;
                 foreach (var sim in subscriptionInfoList)
                 {
@@ -45,7 +45,7 @@ namespace RalriTix.Droid
         {
             try
             {
-                SubscriptionManager subscriptionManager = (SubscriptionManager)Android.App.Application.Context.GetSystemService("telephony_subscription_service");
+                SubscriptionManager subscriptionManager = (SubscriptionManager)Android.App.Application.Context.GetSystemService(Context.TelephonySubscriptionService);
                 IList<SubscriptionInfo> subscriptionInfoList = subscriptionManager.ActiveSubscriptionInfoList;
 
                 return subscriptionInfoList.Count;
